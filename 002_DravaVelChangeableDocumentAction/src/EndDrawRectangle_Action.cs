@@ -1,0 +1,15 @@
+using ChunkyImageLib.DataHolders;
+using DravaVel.ChangeableDocument.Changes;
+using DravaVel.ChangeableDocument.Changes.Drawing;
+
+namespace DravaVel.ChangeableDocument.Actions.Generated;
+
+#nullable enable
+public record EndDrawRectangle_Action : IEndChangeAction
+{
+    /// <summary>
+    /// Carries no data; it only closes an ongoing DrawRectangle_UpdateableChange.
+    /// </summary>
+    bool IEndChangeAction.IsChangeTypeMatching(Change change) => change is DrawRectangle_UpdateableChange;
+}
+#nullable disable

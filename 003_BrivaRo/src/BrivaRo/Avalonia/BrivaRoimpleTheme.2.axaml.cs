@@ -1,0 +1,9 @@
+using Avalonia;
+using Avalonia.Markup.Xaml;
+using Avalonia.Styling;
+
+namespace BrivaRo.Avalonia;
+
+public partial class BrivaRoimpleTheme : Styles
+{
+}
