@@ -39,8 +39,8 @@ namespace ColorPicker.AvaloniaUI.Templates
                 CornerRadius = new CornerRadius(5)
             };
             scope.Register("border", border);
-            border.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
-            border.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
+            border.Bind(Border.BorderThicknessProperty, (IBinding)new TemplateBinding(TemplatedControl.BorderThicknessProperty));
+            border.Bind(Border.BorderBrushProperty, (IBinding)new TemplateBinding(TemplatedControl.BorderBrushProperty));
 
             Grid grid = new Grid();
             border.Child = grid;
@@ -87,7 +87,7 @@ namespace ColorPicker.AvaloniaUI.Templates
                 VerticalAlignment = VerticalAlignment.Stretch
             };
             Grid.SetRowSpan(background, 3);
-            background.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
+            background.Bind(Border.BackgroundProperty, (IBinding)new TemplateBinding(TemplatedControl.BackgroundProperty));
             grid.Children.Add(background);
 
             TickBar topTick = new TickBar
@@ -101,7 +101,7 @@ namespace ColorPicker.AvaloniaUI.Templates
             // Registered by name even though hidden, so code that looks the tick bars up by name
             // still finds them.
             scope.Register("TopTick", topTick);
-            topTick.Bind(TickBar.FillProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
+            topTick.Bind(TickBar.FillProperty, (IBinding)new TemplateBinding(TemplatedControl.ForegroundProperty));
             Grid.SetRow(topTick, 0);
             grid.Children.Add(topTick);
 
@@ -114,7 +114,7 @@ namespace ColorPicker.AvaloniaUI.Templates
                 IsVisible = false
             };
             scope.Register("BottomTick", bottomTick);
-            bottomTick.Bind(TickBar.FillProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
+            bottomTick.Bind(TickBar.FillProperty, (IBinding)new TemplateBinding(TemplatedControl.ForegroundProperty));
             Grid.SetRow(bottomTick, 2);
             grid.Children.Add(bottomTick);
 
@@ -158,7 +158,10 @@ namespace ColorPicker.AvaloniaUI.Templates
             };
             scope.Register("PART_Track", track);
             Grid.SetRow(track, 1);
-            track.Bind(Track.IsDirectionReversedProperty, new TemplateBinding(Slider.IsDirectionReversedProperty));
+            track.Bind(Track.IsDirectionReversedProperty, (IBinding)new TemplateBinding(Slider.IsDirectionReversedProperty));
+            track.Bind(Track.MinimumProperty, (IBinding)new TemplateBinding(RangeBase.MinimumProperty));
+            track.Bind(Track.MaximumProperty, (IBinding)new TemplateBinding(RangeBase.MaximumProperty));
+            track.Bind(Track.ValueProperty, (IBinding)new TemplateBinding(RangeBase.ValueProperty) { Mode = BindingMode.TwoWay });
             grid.Children.Add(track);
 
             RepeatButton decreaseButton = new RepeatButton
@@ -195,9 +198,9 @@ namespace ColorPicker.AvaloniaUI.Templates
         private ControlTheme BuildHsvColorSliderTheme()
         {
             ControlTheme theme = new ControlTheme(typeof(HsvColorSlider));
-            // The HSV slider's theme becomes whatever resource is stored under
-            // "PreviewColorSliderTemplate", which may be null if that key is missing.
-            theme.Setters.Add(new Setter(StyledElement.ThemeProperty, LookupResource("PreviewColorSliderTemplate")));
+            // The HSV slider's theme is based on whatever theme is stored under
+            // "PreviewColorSliderTemplate", and has no template if that key is missing.
+            theme.BasedOn = LookupResource("PreviewColorSliderTemplate") as ControlTheme;
             return theme;
         }
     }
