@@ -6,4 +6,5 @@ namespace BrivaRo.Avalonia;
 
 public partial class BrivaRoimpleTheme : Styles
 {
+    public BrivaRoimpleTheme() => AvaloniaXamlLoader.Load(this);
 }

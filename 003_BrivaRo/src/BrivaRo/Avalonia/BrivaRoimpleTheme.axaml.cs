@@ -21,8 +21,6 @@ namespace BrivaRo.Avalonia;
 
 public partial class BrivaRoimpleTheme : Styles
 {
-    public BrivaRoimpleTheme() => AvaloniaXamlLoader.Load(this);
-
     private partial class ThemeBuilders
     {
         public static object CreateTabDragBehaviors(IServiceProvider serviceProvider)
