@@ -8,6 +8,6 @@ namespace ColorPicker.AvaloniaUI.Templates;
 /// <summary>
 /// Type named by x:Class in SimpleColorPickerTheme.axaml; it adds no members.
 /// </summary>
-public class SimpleColorPickerTheme : Styles
+public partial class SimpleColorPickerTheme : Styles
 {
 }

@@ -115,9 +115,10 @@ namespace ColorPicker.AvaloniaUI.Templates
                 RenderOptions.SetBitmapInterpolationMode(background, BitmapInterpolationMode.None);
 
                 var checkerboard = new ImageBrush();
+                using var checkerboardStream = AssetLoader.Open(new Uri("avares://ColorPicker.AvaloniaUI/Images/transparentbg_mini.png"));
                 checkerboard.SetValue(
                     ImageBrush.SourceProperty,
-                    (IImageBrushSource)new Bitmap(AssetLoader.Open(new Uri("avares://ColorPicker.AvaloniaUI/Images/transparentbg_mini.png"))),
+                    (IImageBrushSource)new Bitmap(checkerboardStream),
                     BindingPriority.Template);
                 checkerboard.SetValue(TileBrush.TileModeProperty, TileMode.Tile, BindingPriority.Template);
                 // Without percent signs these values are absolute, so each tile is 8 by 8 units

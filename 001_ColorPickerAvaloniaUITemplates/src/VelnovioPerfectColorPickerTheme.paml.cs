@@ -98,7 +98,7 @@ public partial class VelnovioPerfectColorPickerTheme : Avalonia.Styling.Styles
             theme.Setters.Add(new Setter(TemplatedControl.FontSizeProperty, new DynamicResourceExtension("FontSizeNormal")));
             theme.Setters.Add(new Setter(TemplatedControl.ForegroundProperty, new DynamicResourceExtension("ThemeForegroundLowBrush")));
             theme.Setters.Add(new Setter(TemplatedControl.BorderBrushProperty, new DynamicResourceExtension("ColorPickerBorderMidBrush")));
-            theme.Setters.Add(new Setter(ContentControl.HorizontalContentAlignmentProperty, HorizontalAlignment.Right));
+            theme.Setters.Add(new Setter(ContentControl.HorizontalContentAlignmentProperty, HorizontalAlignment.Left));
             theme.Setters.Add(new Setter(TemplatedControl.PaddingProperty, new Thickness(4d, 4d, 4d, 4d)));
             theme.Setters.Add(new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0d, 1d, 0d, 0d)));
             theme.Setters.Add(new Setter(Layoutable.MarginProperty, new Thickness(0d, 0d, 0d, 0d)));
