@@ -93,10 +93,10 @@ public partial class BrivaRoimpleTheme : Styles
             theme.Children.Add(TemplatePartStyle(":dockableOver", typeof(Grid), "PreviewGrid",
                 new Setter(Visual.IsVisibleProperty, true)));
 
-            // Under the split pseudo-class ":top" the TopPreview border is shown even with no drag
-            // in progress, because this style and the ":topPreview" one both match.
+            // The split pseudo-class ":top" leaves the TopPreview border hidden; only the later
+            // ":topPreview" style shows it.
             theme.Children.Add(TemplatePartStyle(":top", typeof(Border), "TopPreview",
-                new Setter(Visual.IsVisibleProperty, true)));
+                new Setter(Visual.IsVisibleProperty, false)));
             theme.Children.Add(TemplatePartStyle(":topPreview", typeof(Border), "TopPreview",
                 new Setter(Visual.IsVisibleProperty, true)));
             theme.Children.Add(TemplatePartStyle(":bottomPreview", typeof(Border), "BottomPreview",

@@ -11,7 +11,7 @@ namespace BrivaRo.Avalonia;
 
 public partial class BrivaRoimpleTheme : Styles
 {
-    private class ThemeBuilders
+    private partial class ThemeBuilders
     {
         public static object BuildTemplate(IServiceProvider serviceProvider)
         {

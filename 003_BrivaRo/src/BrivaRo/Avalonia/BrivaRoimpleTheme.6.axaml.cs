@@ -16,7 +16,7 @@ namespace BrivaRo.Avalonia;
 
 public partial class BrivaRoimpleTheme : Styles
 {
-    private class ThemeBuilders
+    private partial class ThemeBuilders
     {
         /// <summary>
         /// Builds the tab header as a three-column grid: icon, title (takes the remaining width)

@@ -7,7 +7,7 @@ using global::Avalonia.Styling;
 using System;
 
 public partial class BrivaRoimpleTheme : Styles {
-    private class ThemeBuilders {
+    private partial class ThemeBuilders {
         public static object BuildDockHighlightBrush(IServiceProvider e) {
             return BuildDynamicColorBrush(e, "ThemeDockHighlightColor");
         }

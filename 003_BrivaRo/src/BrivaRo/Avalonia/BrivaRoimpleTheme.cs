@@ -17,7 +17,7 @@ namespace BrivaRo.Avalonia
 {
     public partial class BrivaRoimpleTheme : global::Avalonia.Styling.Styles
     {
-        private class ThemeBuilders
+        private partial class ThemeBuilders
         {
             /// <summary>
             /// Builds the tab context menu: four tab actions, a separator, then four split actions
