@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
@@ -10,23 +9,24 @@ using Avalonia.Layout;
 using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Markup.Xaml.Templates;
 using Avalonia.Markup.Xaml.XamlIl.Runtime;
+using Avalonia.Media;
 using Avalonia.Media.Immutable;
 using Avalonia.Styling;
 
 namespace ColorPicker.AvaloniaUI.Templates;
 
-public partial class VelnovioPerfectColorPickerTheme : Avalonia.Styling.Styles
+public partial class VelnovioPerfectColorPickerTheme : Styles
 {
-    private partial class XamlClosure_20
+    private partial class ThemeBuilders
     {
         /// <summary>
         /// Builds the clear button placed inside a text box.
         /// </summary>
-        public static object Build_109(System.IServiceProvider serviceProvider)
+        public static object BuildTextBoxClearButton(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var clearButton = new Button();
-            ((ISupportInitialize)clearButton).BeginInit();
+            clearButton.BeginInit();
             // The command resolves by reflection against the nearest TextBox ancestor. It only
             // works when the button sits inside a TextBox template.
             clearButton.Bind(Button.CommandProperty,
@@ -37,18 +37,18 @@ public partial class VelnovioPerfectColorPickerTheme : Avalonia.Styling.Styles
             // theme.
             clearButton.SetValue(StyledElement.ThemeProperty, clearTheme as ControlTheme, BindingPriority.Template);
             clearButton.SetValue(Visual.ClipToBoundsProperty, true, BindingPriority.Template);
-            ((ISupportInitialize)clearButton).EndInit();
+            clearButton.EndInit();
             return clearButton;
         }
 
         /// <summary>
         /// Builds the show/hide-password toggle, with a 4px side margin, placed inside a text box.
         /// </summary>
-        public static object Build_110(IServiceProvider serviceProvider)
+        public static object BuildPasswordRevealButton(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var panel = new Panel();
-            ((ISupportInitialize)panel).BeginInit();
+            panel.BeginInit();
             panel.SetValue(Layoutable.MarginProperty, new Thickness(4d, 0d, 4d, 0d), BindingPriority.Template);
             // The tooltip wording follows the toggle state. Checked means the password is shown,
             // so the tip offers hiding it.
@@ -64,9 +64,9 @@ public partial class VelnovioPerfectColorPickerTheme : Avalonia.Styling.Styles
                 });
 
             var revealButton = new ToggleButton();
-            ((ISupportInitialize)revealButton).BeginInit();
+            revealButton.BeginInit();
             panel.Children.Add(revealButton);
-            revealButton.SetValue(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(16777215u), BindingPriority.Template);
+            revealButton.SetValue(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent), BindingPriority.Template);
             // Not focusable, so clicking the toggle leaves keyboard focus in the text box.
             revealButton.SetValue(InputElement.FocusableProperty, false, BindingPriority.Template);
             // TwoWay lets the toggle set the TextBox's RevealPassword and also follow it when it
@@ -79,9 +79,9 @@ public partial class VelnovioPerfectColorPickerTheme : Avalonia.Styling.Styles
             var revealTheme = new StaticResourceExtension("PasswordBoxRevealButtonTheme").ProvideValue(context);
             revealButton.SetValue(StyledElement.ThemeProperty, revealTheme as ControlTheme, BindingPriority.Template);
             revealButton.SetValue(Visual.ClipToBoundsProperty, true, BindingPriority.Template);
-            ((ISupportInitialize)revealButton).EndInit();
+            revealButton.EndInit();
 
-            ((ISupportInitialize)panel).EndInit();
+            panel.EndInit();
             return panel;
         }
 
@@ -89,7 +89,7 @@ public partial class VelnovioPerfectColorPickerTheme : Avalonia.Styling.Styles
         /// Builds the tab header theme. Colours come from dynamic resources, so theme switches
         /// restyle existing tabs.
         /// </summary>
-        public static object Build_111(IServiceProvider serviceProvider)
+        public static object BuildTabItemTheme(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var theme = new ControlTheme { TargetType = typeof(TabItem) };
@@ -102,10 +102,10 @@ public partial class VelnovioPerfectColorPickerTheme : Avalonia.Styling.Styles
             theme.Setters.Add(new Setter(TemplatedControl.PaddingProperty, new Thickness(4d, 4d, 4d, 4d)));
             theme.Setters.Add(new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0d, 1d, 0d, 0d)));
             theme.Setters.Add(new Setter(Layoutable.MarginProperty, new Thickness(0d, 0d, 0d, 0d)));
-            // Each TabItem gets its own presenter built by Build_112.
+            // Each TabItem gets its own presenter built by BuildTabItemTemplate.
             theme.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
             {
-                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_112, context)
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildTabItemTemplate, context)
             }));
 
             theme.Children.Add(
@@ -167,11 +167,11 @@ public partial class VelnovioPerfectColorPickerTheme : Avalonia.Styling.Styles
         /// The header template is a single presenter that passes the tab's layout, colours and
         /// border through.
         /// </summary>
-        public static object Build_112(IServiceProvider serviceProvider)
+        public static object BuildTabItemTemplate(IServiceProvider serviceProvider)
         {
             var context = CreateContext(serviceProvider);
             var contentPresenter = new ContentPresenter();
-            ((ISupportInitialize)contentPresenter).BeginInit();
+            contentPresenter.BeginInit();
             contentPresenter.Name = "PART_ContentPresenter";
             // The PART_ContentPresenter selectors in the tab theme find the presenter by this
             // registered name. Renaming one side silently drops those styles.
@@ -186,7 +186,7 @@ public partial class VelnovioPerfectColorPickerTheme : Avalonia.Styling.Styles
             // the tab header.
             contentPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(HeaderedContentControl.HeaderProperty));
             contentPresenter.Bind(ContentPresenter.ContentTemplateProperty, new TemplateBinding(HeaderedContentControl.HeaderTemplateProperty));
-            ((ISupportInitialize)contentPresenter).EndInit();
+            contentPresenter.EndInit();
             return contentPresenter;
         }
     }
