@@ -23,54 +23,54 @@ namespace ColorPicker.AvaloniaUI.Templates
         {
             var resources = new ResourceDictionary();
             // Each entry is built only when it is first looked up.
-            resources.AddDeferred(typeof(AlphaSlider), XamlClosure_25.Build_1);
-            resources.AddDeferred(typeof(ColorSliders), XamlClosure_25.Build_12);
-            resources.AddDeferred(typeof(HexColorTextBox), XamlClosure_25.Build_35);
-            resources.AddDeferred(typeof(HueSlider), XamlClosure_25.Build_38);
-            resources.AddDeferred(typeof(PortableColorPicker), XamlClosure_25.Build_40);
-            resources.AddDeferred(typeof(SquarePicker), XamlClosure_25.Build_45);
-            resources.AddDeferred(typeof(global::ColorPicker.UserControls.SquareSlider), XamlClosure_25.Build_49);
-            resources.AddDeferred(typeof(StandardColorPicker), XamlClosure_25.Build_52);
-            resources.AddDeferred(typeof(GradientBar), XamlClosure_25.Build_57);
-            resources.AddDeferred(typeof(GradientStopHandle), XamlClosure_25.Build_64);
-            resources.AddDeferred(typeof(LinearGradientPointPad), XamlClosure_25.Build_67);
-            resources.AddDeferred(typeof(RadialGradientPointPad), XamlClosure_25.Build_71);
-            resources.AddDeferred(typeof(ConicGradientPad), XamlClosure_25.Build_75);
-            resources.AddDeferred(typeof(RecentBrushes), XamlClosure_25.Build_79);
-            resources.AddDeferred(typeof(RecentBrush), XamlClosure_25.Build_83);
-            resources.AddDeferred("BoundsMinConverter", XamlClosure_25.Build_85);
-            resources.AddDeferred("ColorToBrushConverter", XamlClosure_25.Build_86);
-            resources.AddDeferred(typeof(ColorDisplay), XamlClosure_25.Build_87);
-            resources.AddDeferred("AccentColor", XamlClosure_25.Build_92);
-            resources.AddDeferred("ColorPickerTabItemTheme", XamlClosure_25.Build_93);
-            resources.AddDeferred("ColorPickerTabControlTheme", XamlClosure_25.Build_95);
+            resources.AddDeferred(typeof(AlphaSlider), ThemeBuilders.BuildAlphaSliderTheme);
+            resources.AddDeferred(typeof(ColorSliders), ThemeBuilders.BuildColorSlidersTheme);
+            resources.AddDeferred(typeof(HexColorTextBox), ThemeBuilders.BuildHexColorTextBoxTheme);
+            resources.AddDeferred(typeof(HueSlider), ThemeBuilders.BuildHueSliderTheme);
+            resources.AddDeferred(typeof(PortableColorPicker), ThemeBuilders.BuildPortableColorPickerTheme);
+            resources.AddDeferred(typeof(SquarePicker), ThemeBuilders.BuildSquarePickerTheme);
+            resources.AddDeferred(typeof(global::ColorPicker.UserControls.SquareSlider), ThemeBuilders.BuildSquareSliderTheme);
+            resources.AddDeferred(typeof(StandardColorPicker), ThemeBuilders.BuildStandardColorPickerTheme);
+            resources.AddDeferred(typeof(GradientBar), ThemeBuilders.BuildGradientBarTheme);
+            resources.AddDeferred(typeof(GradientStopHandle), ThemeBuilders.BuildGradientStopHandleTheme);
+            resources.AddDeferred(typeof(LinearGradientPointPad), ThemeBuilders.BuildLinearGradientPointPadTheme);
+            resources.AddDeferred(typeof(RadialGradientPointPad), ThemeBuilders.BuildRadialGradientPointPadTheme);
+            resources.AddDeferred(typeof(ConicGradientPad), ThemeBuilders.BuildConicGradientPadTheme);
+            resources.AddDeferred(typeof(RecentBrushes), ThemeBuilders.BuildRecentBrushesTheme);
+            resources.AddDeferred(typeof(RecentBrush), ThemeBuilders.BuildRecentBrushTheme);
+            resources.AddDeferred("BoundsMinConverter", ThemeBuilders.BuildBoundsMinConverter);
+            resources.AddDeferred("ColorToBrushConverter", ThemeBuilders.BuildColorToBrushConverter);
+            resources.AddDeferred(typeof(ColorDisplay), ThemeBuilders.BuildColorDisplayTheme);
+            resources.AddDeferred("AccentColor", ThemeBuilders.BuildAccentColor);
+            resources.AddDeferred("ColorPickerTabItemTheme", ThemeBuilders.BuildColorPickerTabItemTheme);
+            resources.AddDeferred("ColorPickerTabControlTheme", ThemeBuilders.BuildColorPickerTabControlTheme);
             Resources = resources;
         }
 
-        private partial class XamlClosure_25
+        private partial class ThemeBuilders
         {
-            public static object Build_1(IServiceProvider serviceProvider)
+            public static object BuildAlphaSliderTheme(IServiceProvider serviceProvider)
             {
                 var theme = new ControlTheme(typeof(AlphaSlider));
-                // The template lambda calls Build_2 every time it is applied, so each AlphaSlider
-                // gets its own tree, resources and brush.
+                // The template lambda calls BuildAlphaSliderTemplate every time it is applied, so each
+                // AlphaSlider gets its own tree, resources and brush.
                 theme.Setters.Add(new Setter(
                     TemplatedControl.TemplateProperty,
-                    new FuncControlTemplate<AlphaSlider>((slider, scope) => (Control)Build_2(serviceProvider))));
+                    new FuncControlTemplate<AlphaSlider>((slider, scope) => (Control)BuildAlphaSliderTemplate(serviceProvider))));
                 return theme;
             }
 
-            public static object Build_2(IServiceProvider serviceProvider)
+            public static object BuildAlphaSliderTemplate(IServiceProvider serviceProvider)
             {
                 var root = new Grid();
 
                 var resources = new ResourceDictionary();
-                resources.AddDeferred("SliderRepeatTrackTheme", Build_3);
-                resources.AddDeferred("SliderThumbHorizontalDefault", Build_5);
-                resources.AddDeferred("PreviewColorSliderTemplate", Build_7);
-                resources.AddDeferred(typeof(HsvColorSlider), Build_9);
-                resources.AddDeferred(typeof(RgbColorSlider), Build_10);
-                resources.AddDeferred(typeof(HslColorSlider), Build_11);
+                resources.AddDeferred("SliderRepeatTrackTheme", BuildSliderRepeatTrackTheme);
+                resources.AddDeferred("SliderThumbHorizontalDefault", BuildSliderThumbTheme);
+                resources.AddDeferred("PreviewColorSliderTemplate", BuildPreviewColorSliderTemplate);
+                resources.AddDeferred(typeof(HsvColorSlider), BuildHsvColorSliderTheme);
+                resources.AddDeferred(typeof(RgbColorSlider), BuildRgbColorSliderTheme);
+                resources.AddDeferred(typeof(HslColorSlider), BuildHslColorSliderTheme);
                 root.Resources = resources;
 
                 var sliderGrid = new Grid();
@@ -118,7 +118,7 @@ namespace ColorPicker.AvaloniaUI.Templates
                 using var checkerboardStream = AssetLoader.Open(new Uri("avares://ColorPicker.AvaloniaUI/Images/transparentbg_mini.png"));
                 checkerboard.SetValue(
                     ImageBrush.SourceProperty,
-                    (IImageBrushSource)new Bitmap(checkerboardStream),
+                    new Bitmap(checkerboardStream),
                     BindingPriority.Template);
                 checkerboard.SetValue(TileBrush.TileModeProperty, TileMode.Tile, BindingPriority.Template);
                 // Without percent signs these values are absolute, so each tile is 8 by 8 units
@@ -129,23 +129,22 @@ namespace ColorPicker.AvaloniaUI.Templates
                 return root;
             }
 
-            public static object Build_3(IServiceProvider serviceProvider)
+            public static object BuildSliderRepeatTrackTheme(IServiceProvider serviceProvider)
             {
                 var theme = new ControlTheme(typeof(RepeatButton));
-                // The alpha byte of this ARGB value is zero, so the track is fully transparent and
-                // the checkerboard shows through it.
-                theme.Setters.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(16777215u)));
+                // The track is transparent, so the checkerboard shows through it.
+                theme.Setters.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent)));
                 // The track pieces never take focus or a tab stop, so keyboard focus stays on the
                 // slider.
                 theme.Setters.Add(new Setter(InputElement.FocusableProperty, false));
                 theme.Setters.Add(new Setter(InputElement.IsTabStopProperty, false));
                 theme.Setters.Add(new Setter(
                     TemplatedControl.TemplateProperty,
-                    new FuncControlTemplate<RepeatButton>((button, scope) => (Control)Build_4(serviceProvider))));
+                    new FuncControlTemplate<RepeatButton>((button, scope) => (Control)BuildSliderRepeatTrackTemplate(serviceProvider))));
                 return theme;
             }
 
-            public static object Build_4(IServiceProvider serviceProvider)
+            public static object BuildSliderRepeatTrackTemplate(IServiceProvider serviceProvider)
             {
                 var track = new Rectangle();
                 track.Bind(Shape.FillProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
@@ -156,12 +155,12 @@ namespace ColorPicker.AvaloniaUI.Templates
                 return track;
             }
 
-            public static object Build_5(IServiceProvider serviceProvider)
+            public static object BuildSliderThumbTheme(IServiceProvider serviceProvider)
             {
                 var theme = new ControlTheme(typeof(Thumb));
                 theme.Setters.Add(new Setter(
                     TemplatedControl.TemplateProperty,
-                    new FuncControlTemplate<Thumb>((thumb, scope) => (Control)Build_6(serviceProvider))));
+                    new FuncControlTemplate<Thumb>((thumb, scope) => (Control)BuildSliderThumbTemplate(serviceProvider))));
                 return theme;
             }
         }
