@@ -23,20 +23,20 @@ namespace BrivaRo.Avalonia
             /// Builds the tab context menu: four tab actions, a separator, then four split actions
             /// with 16x16 icons. Items appear in the order they are added.
             /// </summary>
-            public static object Build_36(IServiceProvider sp)
+            public static object BuildTabContextMenu(IServiceProvider serviceProvider)
             {
-                var s = CreateContext(sp);
+                var context = CreateContext(serviceProvider);
                 var menu = new ContextMenu();
-                ((ISupportInitialize)menu).BeginInit();
-                s.PushParent(menu);
+                menu.BeginInit();
+                context.PushParent(menu);
 
                 // Sets the target property only while the binding is provided and clears it
                 // afterwards, so the next binding never sees a stale target.
                 IBinding Provide(CompiledBindingExtension binding, AvaloniaProperty target)
                 {
-                    s.ProvideTargetProperty = target;
-                    var provided = binding.ProvideValue(s);
-                    s.ProvideTargetProperty = null;
+                    context.ProvideTargetProperty = target;
+                    var provided = binding.ProvideValue(context);
+                    context.ProvideTargetProperty = null;
                     return provided;
                 }
 
@@ -54,11 +54,11 @@ namespace BrivaRo.Avalonia
                 void AddItem(string key, string methodName, Action<object, object> execute, IPropertyInfo visibility, string iconPath)
                 {
                     var item = new MenuItem();
-                    ((ISupportInitialize)item).BeginInit();
+                    item.BeginInit();
                     // The item is added to the menu and pushed as parent before its bindings are
                     // provided, so binding resolution sees it inside the menu.
                     menu.Items.Add(item);
-                    s.PushParent(item);
+                    context.PushParent(item);
                     Translator.SetKey(item, key);
                     item.Bind(MenuItem.CommandProperty, Provide(CommandBinding(methodName, execute), MenuItem.CommandProperty));
                     // An empty binding passes the menu's own data context as the command
@@ -74,23 +74,23 @@ namespace BrivaRo.Avalonia
                     if (iconPath != null)
                     {
                         var icon = new Image();
-                        ((ISupportInitialize)icon).BeginInit();
+                        icon.BeginInit();
                         item.Icon = icon;
-                        s.PushParent(icon);
+                        context.PushParent(icon);
                         // The icon path is converted with the invariant culture through the same
                         // context, so relative image paths resolve against the current parent
                         // chain.
-                        icon.Source = (IImage)new BitmapTypeConverter().ConvertFrom((ITypeDescriptorContext)s, CultureInfo.InvariantCulture, iconPath);
+                        icon.Source = (IImage)new BitmapTypeConverter().ConvertFrom((ITypeDescriptorContext)context, CultureInfo.InvariantCulture, iconPath);
                         icon.Width = 16d;
                         icon.Height = 16d;
                         // Every PushParent is matched by a PopParent before EndInit, keeping the
                         // parent stack balanced for the next item.
-                        s.PopParent();
-                        ((ISupportInitialize)icon).EndInit();
+                        context.PopParent();
+                        icon.EndInit();
                     }
 
-                    s.PopParent();
-                    ((ISupportInitialize)item).EndInit();
+                    context.PopParent();
+                    item.EndInit();
                 }
 
                 AddItem("TAB_FLOAT", "Float", XamlIlTrampolines.fa, XamlIlHelpers.ev(), null);
@@ -99,9 +99,9 @@ namespace BrivaRo.Avalonia
                 AddItem("TAB_CLOSE_OTHERS", "CloseAllExcept", XamlIlTrampolines.fd, null, null);
 
                 var separator = new Separator();
-                ((ISupportInitialize)separator).BeginInit();
+                separator.BeginInit();
                 menu.Items.Add(separator);
-                ((ISupportInitialize)separator).EndInit();
+                separator.EndInit();
 
                 // All four split entries share one visibility property, so they show or hide
                 // together.
@@ -110,8 +110,8 @@ namespace BrivaRo.Avalonia
                 AddItem("TAB_SPLIT_LEFT", "SplitLeft", XamlIlTrampolines.fg, XamlIlHelpers.ez(), "/Images/left-dock.png");
                 AddItem("TAB_SPLIT_RIGHT", "SplitRight", XamlIlTrampolines.fh, XamlIlHelpers.ez(), "/Images/right-dock.png");
 
-                s.PopParent();
-                ((ISupportInitialize)menu).EndInit();
+                context.PopParent();
+                menu.EndInit();
                 return menu;
             }
         }
