@@ -13,7 +13,7 @@ public partial class BrivaRoimpleTheme : Styles
 {
     private partial class ThemeBuilders
     {
-        public static object BuildTemplate(IServiceProvider serviceProvider)
+        public static object BuildDockableTreeTemplate(IServiceProvider serviceProvider)
         {
             // The scope may be absent; every Register call tolerates null.
             INameScope? nameScope = serviceProvider.GetService(typeof(INameScope)) as INameScope;
@@ -57,7 +57,7 @@ public partial class BrivaRoimpleTheme : Styles
             splitter.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
             // Fully transparent background: the hidden splitter still needs a brush so it can be
             // hit-tested for dragging once shown, yet paints nothing over the content.
-            splitter.SetValue(TemplatedControl.BackgroundProperty, (IBrush)new ImmutableSolidColorBrush(0x00FFFFFFu), BindingPriority.Template);
+            splitter.SetValue(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent), BindingPriority.Template);
 
             ContentPresenter secondPresenter = new ContentPresenter();
             partGrid.Children.Add(secondPresenter);

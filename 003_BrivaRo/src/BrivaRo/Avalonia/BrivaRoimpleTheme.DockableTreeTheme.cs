@@ -15,13 +15,13 @@ public partial class BrivaRoimpleTheme : Styles
 {
     private partial class ThemeBuilders
     {
-        public static object BuildThemeTree(IServiceProvider serviceProvider)
+        public static object BuildDockableTreeTheme(IServiceProvider serviceProvider)
         {
             ControlTheme theme = new ControlTheme(typeof(DockableTree));
 
             theme.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
             {
-                Content = new Func<IServiceProvider, object>(_ => BuildTemplate(serviceProvider))
+                Content = new Func<IServiceProvider, object>(_ => BuildDockableTreeTemplate(serviceProvider))
             }));
 
             // The splitter only becomes visible in the ":split" state, so a tree that has not been
