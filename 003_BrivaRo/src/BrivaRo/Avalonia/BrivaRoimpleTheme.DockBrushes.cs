@@ -8,20 +8,20 @@ using System;
 
 public partial class BrivaRoimpleTheme : Styles {
     private partial class ThemeBuilders {
-        public static object BuildDockHighlightBrush(IServiceProvider e) {
-            return BuildDynamicColorBrush(e, "ThemeDockHighlightColor");
+        public static object BuildDockHighlightBrush(IServiceProvider serviceProvider) {
+            return BuildDynamicColorBrush(serviceProvider, "ThemeDockHighlightColor");
         }
 
-        public static object BuildDockForegroundBrush(IServiceProvider e) {
-            return BuildDynamicColorBrush(e, "ThemeDockForeground");
+        public static object BuildDockForegroundBrush(IServiceProvider serviceProvider) {
+            return BuildDynamicColorBrush(serviceProvider, "ThemeDockForeground");
         }
 
-        public static object BuildDockBackgroundLowBrush(IServiceProvider e) {
-            return BuildDynamicColorBrush(e, "ThemeDockBackgroundLowColor");
+        public static object BuildDockBackgroundLowBrush(IServiceProvider serviceProvider) {
+            return BuildDynamicColorBrush(serviceProvider, "ThemeDockBackgroundLowColor");
         }
 
-        public static object BuildDockPreviewBackgroundBrush(IServiceProvider e) {
-            return BuildDynamicColorBrush(e, "ThemeDockPreviewBackgroundColor");
+        public static object BuildDockPreviewBackgroundBrush(IServiceProvider serviceProvider) {
+            return BuildDynamicColorBrush(serviceProvider, "ThemeDockPreviewBackgroundColor");
         }
 
         private static SolidColorBrush BuildDynamicColorBrush(IServiceProvider serviceProvider, string colorResourceKey) {
@@ -32,13 +32,13 @@ public partial class BrivaRoimpleTheme : Styles {
             context.PushParent(brush);
             // Resolving through DynamicResourceExtension, not a static lookup, keeps the brush
             // tracking the theme key, so a theme switch recolours it without rebuilding.
-            var colorResource = new DynamicResourceExtension((object)colorResourceKey);
+            var colorResource = new DynamicResourceExtension(colorResourceKey);
             // ProvideValue reads the target property from the context; it is set only for this
             // call and cleared after, so the shared context is not left pointing at ColorProperty.
             context.ProvideTargetProperty = SolidColorBrush.ColorProperty;
             var binding = colorResource.ProvideValue(context);
             context.ProvideTargetProperty = null;
-            AvaloniaObjectExtensions.Bind(brush, SolidColorBrush.ColorProperty, binding, null);
+            brush.Bind(SolidColorBrush.ColorProperty, binding);
             context.PopParent();
             return brush;
         }

@@ -49,7 +49,7 @@ public partial class BrivaRoimpleTheme : Styles
             });
             grid.ColumnDefinitions.Add(iconColumn);
 
-            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 
             ColumnDefinition closeColumn = new ColumnDefinition();
             closeColumn.Bind(ColumnDefinition.WidthProperty, new Binding("ShowCloseButton")

@@ -9,6 +9,7 @@ using Avalonia.Data;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml;
 using Avalonia.Markup.Xaml.MarkupExtensions;
+using Avalonia.Media;
 using Avalonia.Media.Immutable;
 using Avalonia.Styling;
 using Avalonia.Xaml.Interactivity;
@@ -91,14 +92,13 @@ public partial class BrivaRoimpleTheme : Styles
         public static object CreateTabItemTheme(IServiceProvider serviceProvider)
         {
             var theme = new ControlTheme(typeof(TabItem));
-            // Alpha 0x00 makes the brush fully transparent, so the tab keeps its hit-testable
-            // background but shows no colour.
-            theme.Setters.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(0x00FFFFFFu)));
-            theme.Setters.Add(new Setter(TemplatedControl.BorderBrushProperty, new ImmutableSolidColorBrush(0x00FFFFFFu)));
+            // A transparent brush keeps the tab's background hit-testable but shows no colour.
+            theme.Setters.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent)));
+            theme.Setters.Add(new Setter(TemplatedControl.BorderBrushProperty, new ImmutableSolidColorBrush(Colors.Transparent)));
             theme.Setters.Add(new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)));
             theme.Setters.Add(new Setter(TemplatedControl.PaddingProperty, new Thickness(0)));
             theme.Setters.Add(new Setter(Layoutable.MarginProperty, new Thickness(0)));
-            theme.Setters.Add(new Setter(TemplatedControl.ForegroundProperty, new ImmutableSolidColorBrush(0xFFFFFFFFu)));
+            theme.Setters.Add(new Setter(TemplatedControl.ForegroundProperty, new ImmutableSolidColorBrush(Colors.White)));
             theme.Setters.Add(new Setter(ContentControl.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch));
             theme.Setters.Add(new Setter(Layoutable.MinWidthProperty, 10d));
             theme.Setters.Add(new Setter(ContentControl.VerticalContentAlignmentProperty, VerticalAlignment.Center));
@@ -120,7 +120,7 @@ public partial class BrivaRoimpleTheme : Styles
             border.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty));
             border.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty));
             border.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty));
-            border.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(0x00FFFFFFu), BindingPriority.Template);
+            border.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(Colors.Transparent), BindingPriority.Template);
             border.Bind(Layoutable.MarginProperty, new TemplateBinding(Layoutable.MarginProperty));
 
             var presenter = new ContentPresenter();
