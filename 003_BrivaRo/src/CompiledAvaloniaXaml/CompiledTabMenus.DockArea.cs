@@ -42,7 +42,7 @@ public partial class CompiledTabMenus
             draggableTabStyle.Setters.Add(new Setter(Visual.ZIndexProperty, 0));
             draggableTabStyle.Setters.Add(new Setter(Interaction.BehaviorsProperty, new BehaviorCollectionTemplate
             {
-                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<BehaviorCollection>(Build_3, serviceProvider)
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<BehaviorCollection>(BuildTabDragBehaviors, serviceProvider)
             }));
             root.Styles.Add(draggableTabStyle);
 
@@ -58,7 +58,7 @@ public partial class CompiledTabMenus
             Style draggablePanelStyle = new Style(x => x.Is<TabControl>().Class("draggable"));
             draggablePanelStyle.Setters.Add(new Setter(ItemsControl.ItemsPanelProperty, new ItemsPanelTemplate
             {
-                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_4, serviceProvider)
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildDraggableTabsPanel, serviceProvider)
             }));
             root.Styles.Add(draggablePanelStyle);
 
@@ -132,7 +132,7 @@ public partial class CompiledTabMenus
             layoutGrid.Children.Add(contentGrid);
             ((ResourceDictionary)contentGrid.Resources).AddDeferred(
                 "Converter",
-                XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<object>(Build_5, serviceProvider));
+                XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<object>(BuildDraggableConverter, serviceProvider));
 
             TabControl tabControl = new TabControl();
             contentGrid.Children.Add(tabControl);
@@ -161,11 +161,11 @@ public partial class CompiledTabMenus
             tabControl[!TabControl.TabStripPlacementProperty] = new TemplateBinding(DockableArea.TabPlacementProperty);
             tabControl.SetValue(ItemsControl.ItemsPanelProperty, new ItemsPanelTemplate
             {
-                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_6, serviceProvider)
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildTabsPanel, serviceProvider)
             }, BindingPriority.Template);
             tabControl.SetValue(ItemsControl.ItemTemplateProperty, new DataTemplate
             {
-                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(Build_7, serviceProvider)
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(BuildTabItemTemplate, serviceProvider)
             }, BindingPriority.Template);
 
             // Keyed by the TabItem type, so this entry serves as the implicit resource for tab
@@ -173,7 +173,7 @@ public partial class CompiledTabMenus
             ResourceDictionary tabControlResources = new ResourceDictionary();
             tabControlResources.AddDeferred(
                 typeof(TabItem),
-                XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<object>(Build_8, serviceProvider));
+                XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<object>(BuildTabItemTheme, serviceProvider));
             tabControl.Resources = tabControlResources;
 
             Grid fallbackGrid = new Grid();
